@@ -6,9 +6,13 @@ using System.Linq;
 using Xunit;
 
 namespace De.DorraRo.Tests {
-    public class FileTests {
+    public class FileTests : IDisposable {
         private readonly string _Directory = Directory.CreateDirectory(
             Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose() {
+            Directory.Delete(_Directory, true);
+        }
 
         private string CreateArchive(string extraFile, bool ignoreMissing) {
             Directory.CreateDirectory(Path.Combine(_Directory, "logs", "sub"));
