@@ -389,9 +389,9 @@ namespace De.DorraRo {
                         if(accessRemain % 2 != 0) {
                             codeList.Add(LantavoNewToolsPortable.InvariantFormat(format, prefix, countBit));
                         }
-                        // A negative code has its sign bit spread by the right shift and never
-                        // reaches zero, so the loop does not end.
-                        accessRemain = accessRemain >> 1;
+                        // Shifts as unsigned, so a negative code's sign bit is not spread and
+                        // the loop ends.
+                        accessRemain = (long)((ulong)accessRemain >> 1);
                         countBit = countBit << 1; // nächsthöhere Zweierpotenz
                     }
                 } else {

@@ -30,9 +30,6 @@ namespace De.DorraRo {
         /// <param name="xmlFileName"></param>
         /// <returns></returns>
         public static string GetXmlFilePath(string xmlFileDirectory, string xmlFileName) {
-            // The path is combined before validation, so a null argument throws from Path.Combine
-            // before the checks below run.
-            string xmlFilePath = Path.Combine(xmlFileDirectory, xmlFileName);
             if(string.IsNullOrEmpty(xmlFileDirectory)) {
                 throw new ArgumentException("The directory path is empty.", nameof(xmlFileDirectory));
             }
@@ -45,6 +42,7 @@ namespace De.DorraRo {
                 throw new DirectoryNotFoundException(LantavoNewToolsPortable.ExceptionFormat(
                     "Directory does not exist: {0}", xmlFileDirectory));
             }
+            string xmlFilePath = Path.Combine(xmlFileDirectory, xmlFileName);
             return xmlFilePath;
         }
 

@@ -41,6 +41,11 @@ namespace De.DorraRo.Tests {
         }
 
         [Fact]
+        public void AddLocalizedOpenApiCodeMessage_SplitsCodeWithTopBitSet() {
+            Assert.Equal(new[] { "(E-0001)", "(E-8000000000000000)" }, Messages(long.MinValue | 1, null));
+        }
+
+        [Fact]
         public void AddLocalizedOpenApiCodeMessage_WithKeyPrefix_GivesTextOrKey() {
             Assert.Equal(new[] { "The request is invalid.", "OpenApiE8" }, Messages(9, "OpenApi"));
         }

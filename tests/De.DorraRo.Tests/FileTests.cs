@@ -51,6 +51,12 @@ namespace De.DorraRo.Tests {
         }
 
         [Fact]
+        public void GetXmlFilePath_NullDirectory_ThrowsOwnCheck() {
+            var ex = Assert.Throws<ArgumentException>(() => LantavoHelperListXml<string>.GetXmlFilePath(null, "list.xml"));
+            Assert.Equal("xmlFileDirectory", ex.ParamName);
+        }
+
+        [Fact]
         public void WriteXmlFile_ReadsBackWithReadXmlFile() {
             var path = LantavoHelperListXml<string>.GetXmlFilePath(_Directory, "list.xml");
             var header = LantavoHelperListXml<string>.GetXmlHeader("list.xml", 3);
