@@ -62,14 +62,15 @@ namespace De.DorraRo {
                     List<DirectoryInfo> directories = dirInfo.GetDirectories("*.*", SearchOption.AllDirectories).ToList();
                     directories.Add(dirInfo);
                     string prefix = dirInfo.FullName;
-                    // Cuts the relative entry off the end of the full path, so entry names keep
-                    // the folder itself. For example, "C:\base\logs" with entry "logs" leaves
-                    // "C:\base\" and the entry becomes "logs\a.txt".
-                    prefix = prefix.Remove(prefix.Length - folderEntry.Length, folderEntry.Length);
                     if(Path.IsPathRooted(folderEntry)) {
-                        // For a rooted entry the prefix is the drive root instead, so entry names
+                        // For a rooted entry the prefix is the drive root, so entry names
                         // keep the whole path below the root.
                         prefix = dirInfo.Root.FullName;
+                    } else {
+                        // The prefix is the full base directory, so entry names keep the folder
+                        // itself. For example, "C:\base\logs" with entry "logs" or ".\logs" leaves
+                        // "C:\base\" and the entry becomes "logs\a.txt".
+                        prefix = Path.GetFullPath(baseDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     }
                     foreach(var directory in directories) {
                         foreach(var file in directory.GetFiles()) {

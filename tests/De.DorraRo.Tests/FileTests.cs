@@ -14,14 +14,14 @@ namespace De.DorraRo.Tests {
             Directory.Delete(_Directory, true);
         }
 
-        private string CreateArchive(string extraFile, bool ignoreMissing) {
+        private string CreateArchive(string extraFile, bool ignoreMissing, string folder = "logs") {
             Directory.CreateDirectory(Path.Combine(_Directory, "logs", "sub"));
             File.WriteAllText(Path.Combine(_Directory, "a.txt"), "a");
             File.WriteAllText(Path.Combine(_Directory, "logs", "b.txt"), "b");
             File.WriteAllText(Path.Combine(_Directory, "logs", "sub", "c.txt"), "c");
             var archive = Path.Combine(_Directory, "out.zip");
             LantavoFileListHelper.CreateArchiveFromFileListXml(archive,
-                "<LantavoFileList><File>a.txt</File>" + extraFile + "<Folder>logs</Folder></LantavoFileList>",
+                "<LantavoFileList><File>a.txt</File>" + extraFile + "<Folder>" + folder + "</Folder></LantavoFileList>",
                 _Directory, ignoreMissing);
             return archive;
         }
@@ -36,6 +36,11 @@ namespace De.DorraRo.Tests {
         public void CreateArchiveFromFileListXml_PacksFilesAndFolders() {
             var expected = new[] { "a.txt", Path.Combine("logs", "b.txt"), Path.Combine("logs", "sub", "c.txt") };
             Assert.Equal(expected.OrderBy(x => x), EntryNames(CreateArchive("", false)));
+            Assert.Equal(expected.OrderBy(x => x), EntryNames(CreateArchive("", false, Path.Combine(".", "logs"))));
+
+            var rooted = Path.Combine(_Directory, "logs", "..", "logs");
+            var belowRoot = _Directory.Substring(Path.GetPathRoot(_Directory).Length);
+            Assert.Contains(Path.Combine(belowRoot, "logs", "b.txt"), EntryNames(CreateArchive("", false, rooted)));
         }
 
         [Fact]
