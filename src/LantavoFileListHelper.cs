@@ -61,7 +61,7 @@ namespace De.DorraRo {
                     }
                     List<DirectoryInfo> directories = dirInfo.GetDirectories("*.*", SearchOption.AllDirectories).ToList();
                     directories.Add(dirInfo);
-                    string prefix = dirInfo.FullName;
+                    string prefix;
                     if(Path.IsPathRooted(folderEntry)) {
                         // For a rooted entry the prefix is the drive root, so entry names
                         // keep the whole path below the root.
