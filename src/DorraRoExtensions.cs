@@ -226,13 +226,11 @@ namespace De.DorraRo {
         /// <param name="source"></param>
         /// <returns></returns>
         public static BitmapSource ToBitmapSource(this Image source) {
-            BitmapSource bmp = null;
             // A copy is made as a Bitmap so the overload for Bitmap can be used. The copy is
             // disposed once the BitmapSource has been created.
             using(var bmpSource = new Bitmap(source)) {
-                bmp = bmpSource.ToBitmapSource();
+                return bmpSource.ToBitmapSource();
             }
-            return bmp;
         }
 
         /// <summary>
@@ -278,14 +276,11 @@ namespace De.DorraRo {
             if(buffer == null) {
                 throw new ArgumentNullException(nameof(buffer));
             }
-            SHA512CryptoServiceProvider sha512 = null;
-            byte[] hash = null;
-            using(sha512 = new SHA512CryptoServiceProvider()) {
+            using(var sha512 = new SHA512CryptoServiceProvider()) {
                 // The result is always 64 bytes. An empty buffer still gives the hash of empty
                 // input.
-                hash = sha512.ComputeHash(buffer);
+                return sha512.ComputeHash(buffer);
             }
-            return hash;
         }
 
         /// <summary>

@@ -42,8 +42,7 @@ namespace De.DorraRo {
                 throw new DirectoryNotFoundException(LantavoNewToolsPortable.ExceptionFormat(
                     "Directory does not exist: {0}", xmlFileDirectory));
             }
-            string xmlFilePath = Path.Combine(xmlFileDirectory, xmlFileName);
-            return xmlFilePath;
+            return Path.Combine(xmlFileDirectory, xmlFileName);
         }
 
         #endregion
