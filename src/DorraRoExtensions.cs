@@ -375,18 +375,18 @@ namespace De.DorraRo {
             if(code != 0) {
                 var format = "({0}-{1:" + hexFormat + "})";
                 if(splitCode) {
-                    var accessRemain = code;
+                    var codeRemain = code;
                     long countBit = 0x01; // LSO
-                    while(accessRemain != 0) {
+                    while(codeRemain != 0) {
                         // Emits one entry for each set bit, from the lowest bit upward. For
                         // example, code 5 with prefix 'E' and format "X" gives "(E-1)" and
                         // "(E-4)".
-                        if(accessRemain % 2 != 0) {
+                        if(codeRemain % 2 != 0) {
                             codeList.Add(LantavoNewToolsPortable.InvariantFormat(format, prefix, countBit));
                         }
                         // Shifts as unsigned, so a negative code's sign bit is not spread and
                         // the loop ends.
-                        accessRemain = (long)((ulong)accessRemain >> 1);
+                        codeRemain = (long)((ulong)codeRemain >> 1);
                         countBit = countBit << 1; // nächsthöhere Zweierpotenz
                     }
                 } else {
